@@ -74,7 +74,7 @@ namespace A4
 
             foreach (string userSeat in seats)
             {
-                if (userSeat == "taken") // Counts the taken seats
+                if (userSeat == "Taken") // Counts the taken seats
                 {
                     plusCount++;
                 }
