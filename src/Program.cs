@@ -31,11 +31,11 @@ namespace A4
             {
                 Name = Console.ReadLine();
 
-                if (Name == " " || Name == "") // Checks if the user put nothing for their name 
+                if (Name == " " || Name == "" || Name == null) // Checks if the user put nothing for their name, or input ended
                 {
                     Console.WriteLine("You must enter a name! It can not be blank");
                 }
-                else if (Name == "Taken") // Checks if someone is trying to put their name as taken, which would be a bug
+                else if (Name == "Taken" || System.Text.RegularExpressions.Regex.IsMatch(Name, "^R[1-4]S[1-4]$")) // Checks if someone is trying to put their name as taken or as a seat number, which would be a bug
                 {
                     Console.WriteLine("\nYou can not have that as your name");
                     Console.WriteLine("What is your name?");
@@ -214,9 +214,9 @@ namespace A4
                 // This creates the seat number dependings on what row and seat it's on
                 checkSeat = "R" + rowNum + "S" + column;
 
-                // A seat counts as a miss only if the input matches neither its label nor its
-                // current text. So "R1S1" matches index 0 whether or not it is free.
-                if (remName != seats[index] && remName != checkSeat) // Checks if the input matches neither the seat number nor the name on the seat
+                // A seat counts as a miss if the input matches neither its label nor its current
+                // text, or if it is free. So "R1S1" matches index 0 only while someone sits there.
+                if ((remName != seats[index] && remName != checkSeat) || seats[index] == checkSeat) // Checks if the input matches neither the seat number nor the name on the seat, or the seat is free
                 {
                     countNotFound++; // Plus 1s this variable if the input does not match this seat
                 }
@@ -316,13 +316,14 @@ namespace A4
                 Console.Clear();
                 // USers menu input.
                 Console.WriteLine("1-Add User To Seat\n2-Remove User\n3-Exit Program");
-                // Only FormatException is caught. After bad input, UserMenuInput keeps its earlier
-                // value, which starts at 0 and so falls through to the retry message.
+                // Input that is no int, too big for one, or missing (input ended) is caught. After
+                // bad input, UserMenuInput keeps its earlier value, which starts at 0 and so falls
+                // through to the retry message.
                 try // Makes sure that it doesn't die if they has something other than an int
                 {
                     UserMenuInput = int.Parse(Console.ReadLine());
                 }
-                catch(FormatException) // If the user does enter anything but a number it will display this.
+                catch(Exception e) when (e is FormatException || e is OverflowException || e is ArgumentNullException) // If the user does enter anything but a number it will display this.
                 {
                     Console.WriteLine("\nInvalid Character!");
                 }
