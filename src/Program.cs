@@ -108,7 +108,7 @@ namespace A4
                 }
                 // The count can only reach 16 on the last index, and only when no seat still shows
                 // its label.
-                if(userNumsNotFound == 16) // Checks to see if every seat is taken
+                if(userNumsNotFound == seats.Length) // Checks to see if every seat is taken
                 {
                     Console.WriteLine("All seats are taken! Press any key to got back to the main menu to remove a user or exit.");
                     Console.ReadKey();
@@ -221,7 +221,7 @@ namespace A4
                     countNotFound++; // Plus 1s this variable if the input does not match this seat
                 }
                 // This is only true after all 16 seats have missed, at the last index.
-                if (countNotFound == 16) // This check if the count went all the way through because if it still 16 that means the name didn't match and isn't there
+                if (countNotFound == seats.Length) // This check if the count went all the way through because if it still 16 that means the name didn't match and isn't there
                 {
                     // Displays text to the user asking if they want to try another one or go back to the main menu
                     Console.WriteLine("You did enter a valid name or seat!\nIf you would like to try again enter '2'\nIf you would like to go back to the main menu enter '1'");
